@@ -5,19 +5,6 @@ using System.Runtime.InteropServices;
 namespace TfmCENet
 {
 	/// <summary>
-	/// input BIR can be passed in full form or refer to database slot number
-    /// form of input
-	/// </summary>
-    public enum PtInputBirType
-	{
-        /// <summary>
-        /// The value selects which member of the native union is filled.
-        /// </summary>
-        PT_FULLBIR_INPUT = 0,
-		PT_SLOT_INPUT = 1
-	};
-
-	/// <summary>
 	/// Represents information of BIR -  Biometric Information Record
 	/// </summary>
 	public class PtInputBir : PtBaseStruct

@@ -1,8 +1,11 @@
+using System.Runtime.InteropServices;
+
 namespace TfmCENet
 {
     /// <summary>
     /// Represents some antispoofing information
     /// </summary>
+	[StructLayout(LayoutKind.Sequential)]
 	public class PtAntispoofingInfo : PtBaseStruct
 	{
 		/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 
 namespace TfmCENet
@@ -6,6 +7,7 @@ namespace TfmCENet
 	/// <summary>
 	/// Represents an extended BIR header
 	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
 	public class PtBirHeader : PtBaseStruct
 	{
 		/// <summary>

@@ -54,7 +54,7 @@ namespace TfmCENet
             IntPtr currPtr = new IntPtr(structPtr.ToInt32() + DISPLAYINFO_MAXLEN);
 
             DsnSubString = Marshal.PtrToStringUni(currPtr);
-            currPtr = new IntPtr(structPtr.ToInt32() + DSNSUBSTR_MAXLEN);
+            currPtr = new IntPtr(currPtr.ToInt32() + DSNSUBSTR_MAXLEN);
 
             OtherInfo = Marshal.PtrToStringUni(currPtr);
 

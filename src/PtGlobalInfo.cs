@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 
 namespace TfmCENet
@@ -6,6 +7,7 @@ namespace TfmCENet
 	/// <summary>
 	/// Represents global information of Turbo CE NET
 	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
 	public class PtGlobalInfo : PtBaseStruct
 	{
 		/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 
 namespace TfmCENet
@@ -7,6 +8,7 @@ namespace TfmCENet
     /// Read in field order from the message's LParam. pData is a native address to a
     /// length-prefixed data block.
     /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
     class PtGuiCallbackData : PtBaseStruct
 	{
 			public uint dwGuiState;   /// same description as PT_GUI_STATE_CALLBACK

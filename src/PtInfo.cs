@@ -1,9 +1,11 @@
 using System;
+using System.Runtime.InteropServices;
 namespace TfmCENet
 {
 	/// <summary>
 	/// Represents sensor information
 	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
 	public class PtInfo : PtBaseStruct
 	{
 		/// <summary>

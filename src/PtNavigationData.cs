@@ -1,8 +1,11 @@
+using System.Runtime.InteropServices;
+
 namespace TfmCENet
 {
     /// <summary>
     /// Represents navigation data
     /// </summary>
+	[StructLayout(LayoutKind.Sequential)]
 	public class PtNavigationData : PtBaseStruct
 	{
 		/// <summary>

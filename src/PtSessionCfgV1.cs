@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 
 namespace TfmCENet
@@ -6,6 +7,7 @@ namespace TfmCENet
     /// <summary>
     /// Represents session configuration data Version 1 datatype
     /// </summary>
+	[StructLayout(LayoutKind.Sequential)]
 	public class PtSessionCfgV1 : PtSessionCfg
 	{
 		/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 
 namespace TfmCENet
@@ -6,6 +7,7 @@ namespace TfmCENet
 	/// <summary>
     /// Represents Session configuration data Version 3 datatype
 	/// </summary>
+    [StructLayout(LayoutKind.Sequential)]
     public class PtSessionCfgV3 : PtSessionCfg
 	{
 		/// <summary>

@@ -1,8 +1,11 @@
+using System.Runtime.InteropServices;
+
 namespace TfmCENet
 {
     /// <summary>
     /// Represents some swipe information
     /// </summary>
+	[StructLayout(LayoutKind.Sequential)]
 	public class PtSwipeInfo : PtBaseStruct
 	{
 			/// <summary>

@@ -87,9 +87,9 @@ namespace TfmCENet
         [DllImport("tfmCE.dll", EntryPoint = "PTClose")]
         public static extern PtStatus PTClose(IntPtr hConnection);
 
-        [DllImport("tfmCECB.dll", EntryPoint = "PTSetGUICallbacksCb")]
+        [DllImport("TfmCECB.dll", EntryPoint = "PTSetGUICallbacksCb")]
         internal static extern PtStatus PTSetGUICallbacksDLL(IntPtr hConnection, IntPtr/*PT_GUI_CALLBACK*/ pfnGuiStateCallback, uint nEventId);
-        [DllImport("tfmCECB.dll", EntryPoint = "PTSetWTXCallbackCb")]
+        [DllImport("TfmCECB.dll", EntryPoint = "PTSetWTXCallbackCb")]
         internal static extern PtStatus PTSetWTXCallbackDLL(IntPtr hConnection, IntPtr/*PT_WTX_CALLBACK*/ pfnCallback, uint nEventId);
 
         [DllImport("tfmCE.dll", EntryPoint = "PTFree")]
@@ -159,9 +159,9 @@ namespace TfmCENet
         [DllImport("tfmCE.dll", EntryPoint = "PTCalibrate")]
         public static extern PtStatus PTCalibrate(IntPtr hConnection, PtCalibType dwType);
 
-        [DllImport("tfmCECB.dll", EntryPoint = "PTNavigateCb")]
+        [DllImport("TfmCECB.dll", EntryPoint = "PTNavigateCb")]
         internal static extern PtStatus PTNavigateDLL(IntPtr hConnection, int lEventPeriod, IntPtr /*PT_NAVIGATION_CALLBACK*/ pfnCallback, uint nEventId);
-        [DllImport("tfmCECB.dll", EntryPoint = "PTClickCalibrateCb")]
+        [DllImport("TfmCECB.dll", EntryPoint = "PTClickCalibrateCb")]
         internal static extern PtStatus PTClickCalibrateDLL(IntPtr hConnection, PtClickCalib dwType, int lEventPeriod, IntPtr /*PT_NAVIGATION_CALLBACK */pfnCallback, uint nEventId);
         [DllImport("tfmCE.dll", EntryPoint = "PTScanQuality")]
         public static extern PtStatus PTScanQuality(IntPtr hConnection, ref uint pdwScanQuality);
@@ -171,12 +171,12 @@ namespace TfmCENet
         internal static extern PtStatus PTGetAntispoofingInfoDLL(IntPtr hConnection, ref IntPtr/*PtAntispoofingInfo*/ ppAntispoofingInfo);
 
 
-        [DllImport("tfmCECB.dll", EntryPoint = "PTSleepCb")]
+        [DllImport("TfmCECB.dll", EntryPoint = "PTSleepCb")]
         internal static extern PtStatus PTSleepDLL(IntPtr hConnection, PtSleepMode dwSleepMode, IntPtr/*PT_IDLE_CALLBACK*/ pfnCallback, uint nEventId, ref PtWakeUpCause pdwWakeupCause);
-        [DllImport("tfmCECB.dll", EntryPoint = "PTSleepThenGrabCb")]
+        [DllImport("TfmCECB.dll", EntryPoint = "PTSleepThenGrabCb")]
         internal static extern PtStatus PTSleepThenGrabDLL(IntPtr hConnection, IntPtr/*PT_IDLE_CALLBACK*/ pfnCallback, uint nEventId, PtGrabType byGrabType, int lTimeout, PtBool boAssessImageQuality,
             ref PtWakeUpCause pdwWakeupCause, ref PtGuiMsg pdwGrabGuiMessage, ref IntPtr/*PtData*/ ppGrabbedData, IntPtr/*PtData*/ pSignData, ref IntPtr/*PtData*/ ppSignature);
-        [DllImport("tfmCECB.dll", EntryPoint = "PTSleepThenCaptureCb")]
+        [DllImport("TfmCECB.dll", EntryPoint = "PTSleepThenCaptureCb")]
         internal static extern PtStatus PTSleepThenCaptureDLL(IntPtr hConnection, IntPtr/*PT_IDLE_CALLBACK*/ pfnCallback, uint nEventId, PtPurpose byPurpose, int lTimeout,
             ref PtWakeUpCause pdwWakeupCause, ref PtGuiMsg pdwCaptureGuiMessage, ref IntPtr/*PtBir*/ ppCapturedTemplate, ref IntPtr/*PtBir*/ ppAuditData, IntPtr/*PtData*/ pSignData, ref IntPtr/*PtData*/ ppSignature);
 
@@ -238,13 +238,13 @@ namespace TfmCENet
         #region Method calls
         /// <summary>
         /// ppGlobalInfo must be a non-null instance of a formatted class, because PtrToStructure
-        /// fills it in place. The native block is read and freed only when the status is PT_OK.
+        /// fills it in place. The native block is read and freed only when the status is PT_STATUS_OK.
         /// </summary>
         public static PtStatus PTGlobalInfo(PtGlobalInfo ppGlobalInfo)
         {
             IntPtr ptr = IntPtr.Zero;
             PtStatus st = PTGlobalInfoDLL(ref ptr);
-            if (st == PtStatus.PT_OK)
+            if (st == PtStatus.PT_STATUS_OK)
             {
                 Marshal.PtrToStructure(ptr, ppGlobalInfo);
                 PTFree(ptr);

@@ -1,0 +1,59 @@
+/* Stand-in for the fingerprint sensor's native library (tfmCE.dll, TfmCECB.dll): what its files
+ * share. Layouts follow the wrapper's Blit and UnBlit in src/. */
+#ifndef TFMCE_H
+#define TFMCE_H
+
+#include <stdint.h>
+
+typedef int32_t PtStatus;
+enum {
+	PT_STATUS_OK = 0,
+	PT_STATUS_API_NOT_INIT = -1002,
+	PT_STATUS_API_ALREADY_INITIALIZED = -1003,
+	PT_STATUS_INVALID_PARAMETER = -1004,
+	PT_STATUS_INVALID_HANDLE = -1005,
+	PT_STATUS_NOT_ENOUGH_MEMORY = -1006,
+	PT_STATUS_DATA_TOO_LARGE = -1008,
+	PT_STATUS_NOT_ENOUGH_PERMANENT_MEMORY = -1009,
+	PT_STATUS_INVALID_INPUT_BIR_FORM = -1036,
+	PT_STATUS_TIMEOUT = -1041,
+	PT_STATUS_SLOT_NOT_FOUND = -1043,
+	PT_STATUS_BIOMETRIC_TIMEOUT = -1050,
+	PT_STATUS_BIO_OPERATION_CANCELED = -1052,
+	PT_STATUS_AUTHENTIFICATION_FAILED = -1053,
+	PT_STATUS_INVALID_PURPOSE = -1061,
+	PT_STATUS_DEVICE_NOT_FOUND = -1077,
+	PT_STATUS_OTP_SEQUENCE_NUMBER_OVERFLOW = -1085,
+	PT_STATUS_CRYPTO_MECHANISM_NOT_SUPPORTED = -1091
+};
+
+#define PT_TRUE 1
+#define PT_FALSE 0
+#define PT_CANCEL 0
+#define PT_CONTINUE 1
+#define PT_BIO_DEFAULT_TIMEOUT (-1)
+#define PT_BIO_INFINITE_TIMEOUT (-2)
+
+/* The sensor: its DSN and the size of its image. */
+#define SENSOR_DSN "usb"
+#define IMAGE_WIDTH 192
+#define IMAGE_HEIGHT 256
+
+/* A callback of the wrapper: a MessageWindow's Hwnd and the event id it answers to. */
+typedef intptr_t (*pt_wndproc)(uint32_t msg, intptr_t wParam, intptr_t lParam);
+typedef struct { pt_wndproc proc; uint32_t event; } pt_window;
+
+typedef struct {
+	int state;              /* 0 closed, 1 device open, 2 session open */
+	pt_window gui, wtx;
+} pt_conn;
+
+/* A block handed to the caller comes from LocalAlloc, which PTFree releases. */
+void *LocalAlloc(unsigned flags, unsigned bytes);
+void *LocalFree(void *mem);
+
+PtStatus pt_conn_get(intptr_t h, pt_conn **c);
+intptr_t pt_send(pt_window w, const void *lParam);
+uint8_t *pt_data(const void *bytes, uint32_t len);
+
+#endif
