@@ -48,6 +48,13 @@ typedef struct {
 	pt_window gui, wtx;
 } pt_conn;
 
+/* Opens a function on its connection: declares c and st, and returns st when h is not open. */
+#define OPEN_CONN(h) pt_conn *c; PtStatus st = pt_conn_get(h, &c); if (st != PT_STATUS_OK) return st
+
+/* The last image taken from the finger on the sensor: IMAGE_WIDTH bytes a row. */
+typedef struct { uint8_t *pixels; uint32_t rows; } pt_image;
+extern pt_image pt_last;
+
 /* A block handed to the caller comes from LocalAlloc, which PTFree releases. */
 void *LocalAlloc(unsigned flags, unsigned bytes);
 void *LocalFree(void *mem);
