@@ -1042,8 +1042,8 @@ namespace TfmCENet
             PtBool boAssessImageQuality, ref PtWakeUpCause pdwWakeupCause, ref PtGuiMsg pdwGrabGuiMessage, ref PtData ppGrabbedData, PtData pSignData,
             PtData ppSignature)
         {
-            // The defaulted event id is used to build the wrapper. The native call in both
-            // branches below receives 0 as the event id.
+            // The defaulted event id builds the wrapper and goes to the native call with its
+            // window.
             if (nEventId == 0)
             {
                 nEventId = 0x2B10;
@@ -1066,7 +1066,7 @@ namespace TfmCENet
             else
             {
                 pfnSleepGrabIdleCallback = new IdleCallbackWrapper(pfnCallback, nEventId);
-                status = PTSleepThenGrabDLL(hConnection, pfnSleepGrabIdleCallback.Hwnd, 0, byGrabType, lTimeout, boAssessImageQuality, ref pdwWakeupCause,
+                status = PTSleepThenGrabDLL(hConnection, pfnSleepGrabIdleCallback.Hwnd, nEventId, byGrabType, lTimeout, boAssessImageQuality, ref pdwWakeupCause,
                     ref pdwGrabGuiMessage, ref grabbedData, signData, ref signature);
             }
 
@@ -1118,7 +1118,7 @@ namespace TfmCENet
             else
             {
                 pfnSleepCaptureIdleCallback = new IdleCallbackWrapper(pfnCallback, nEventId);
-                status = PTSleepThenCaptureDLL(hConnection, pfnSleepCaptureIdleCallback.Hwnd, 0, byPurpose, lTimeout, ref pdwWakeupCause,
+                status = PTSleepThenCaptureDLL(hConnection, pfnSleepCaptureIdleCallback.Hwnd, nEventId, byPurpose, lTimeout, ref pdwWakeupCause,
                     ref pdwCaptureGuiMessage, ref capturedTemplate, ref auditData, signData, ref signature);
             }
             

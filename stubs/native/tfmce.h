@@ -33,6 +33,7 @@ enum {
 #define PT_CONTINUE 1
 #define PT_BIO_DEFAULT_TIMEOUT (-1)
 #define PT_BIO_INFINITE_TIMEOUT (-2)
+#define POLL_MS 20
 
 /* The sensor: its DSN and the size of its image. */
 #define SENSOR_DSN "usb"
@@ -62,5 +63,12 @@ void *LocalFree(void *mem);
 PtStatus pt_conn_get(intptr_t h, pt_conn **c);
 intptr_t pt_send(pt_window w, const void *lParam);
 uint8_t *pt_data(const void *bytes, uint32_t len);
+int pt_read_finger(void);
+
+PtStatus PTInitialize(void);
+PtStatus PTGrab(intptr_t h, uint8_t type, int32_t timeout, uint32_t wait, uint8_t **grabbed,
+                const uint8_t *sign_data, uint8_t **signature);
+PtStatus PTCapture(intptr_t h, uint8_t purpose, uint8_t **captured, int32_t timeout, uint8_t **audit,
+                   const uint8_t *sign_data, uint8_t **signature);
 
 #endif

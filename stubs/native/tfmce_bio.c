@@ -10,7 +10,6 @@
 #include "tfmce.h"
 
 #define DEFAULT_TIMEOUT_MS 3000
-#define POLL_MS 20
 #define HEADER_LEN 16
 #define DIGEST_LEN 8
 #define MAX_SLOTS 16
@@ -55,7 +54,7 @@ static uint64_t digest(const uint8_t *p, uint32_t n, uint64_t h)
 }
 
 /* Reads the finger on the sensor into pt_last; 0 when there is none. */
-static int read_finger(void)
+int pt_read_finger(void)
 {
 	const char *path = getenv("TFM_FINGER");
 	FILE *f = path ? fopen(path, "rb") : NULL;
@@ -99,7 +98,7 @@ PtStatus pt_wait_finger(pt_conn *c, int32_t timeout)
 {
 	long end = now_ms() + (timeout == PT_BIO_DEFAULT_TIMEOUT ? DEFAULT_TIMEOUT_MS : timeout);
 
-	while (!read_finger()) {
+	while (!pt_read_finger()) {
 		if (pt_gui(c, PT_GUIMSG_PUT_FINGER, 0, 0) == PT_CANCEL || (c->wtx.proc && pt_send(c->wtx, NULL) == PT_CANCEL))
 			return PT_STATUS_BIO_OPERATION_CANCELED;
 		if (timeout != PT_BIO_INFINITE_TIMEOUT && now_ms() >= end)

@@ -36,7 +36,12 @@ namespace TfmCENet.Tests
             byte[] image = new byte[Width * Height];
             for (int i = 0; i < image.Length; i++)
                 image[i] = (byte)(i % Width * seed + i / Width);
-            string path = Path.Combine(Path.GetTempPath(), "tfm-finger-" + seed);
+            return PutFinger(image, "tfm-finger-" + seed);
+        }
+
+        protected static byte[] PutFinger(byte[] image, string name)
+        {
+            string path = Path.Combine(Path.GetTempPath(), name);
             File.WriteAllBytes(path, image);
             Environment.SetEnvironmentVariable("TFM_FINGER", path);
             return image;
