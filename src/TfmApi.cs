@@ -187,7 +187,7 @@ namespace TfmCENet
         [DllImport("tfmCE.dll", EntryPoint = "PTDiagnostics")]
         internal static extern PtStatus PTDiagnosticsDLL(IntPtr hConnection, IntPtr/*PtData*/ pInData, ref IntPtr/*PtData*/ ppOutData);
         [DllImport("tfmCE.dll", EntryPoint = "PTSetSessionCfgEx")]
-        internal static extern PtStatus PTSetSessionCfgExDLL(IntPtr hConnection, ushort wCfgVersion, ushort wCfgLength, PtSessionCfg pSessionCfg);
+        internal static extern PtStatus PTSetSessionCfgExDLL(IntPtr hConnection, ushort wCfgVersion, ushort wCfgLength, IntPtr/*PtSessionCfg*/ pSessionCfg);
         [DllImport("tfmCE.dll", EntryPoint = "PTGetSessionCfgEx")]
         internal static extern PtStatus PTGetSessionCfgExDLL(IntPtr hConnection, ushort wCfgVersion, ref ushort pwCfgLength, ref IntPtr/*void**/ ppSessionCfg);
         [DllImport("tfmCE.dll", EntryPoint = "PTGetAvailableMemory")]
@@ -1198,7 +1198,9 @@ namespace TfmCENet
         public static PtStatus PTSetSessionCfgEx(IntPtr hConnection, ushort wCfgVersion, PtSessionCfg pSessionCfg)
         {
             ushort cfglength = (ushort)Marshal.SizeOf(pSessionCfg);
-            PtStatus st = PTSetSessionCfgExDLL(hConnection, wCfgVersion, cfglength, pSessionCfg);
+            IntPtr sessionCfg = pSessionCfg.Blit();
+            PtStatus st = PTSetSessionCfgExDLL(hConnection, wCfgVersion, cfglength, sessionCfg);
+            LocalFree(sessionCfg);
             return st;
         }
         /// <summary>

@@ -34,6 +34,8 @@ enum {
 #define PT_BIO_DEFAULT_TIMEOUT (-1)
 #define PT_BIO_INFINITE_TIMEOUT (-2)
 #define POLL_MS 20
+#define PT_DIGEST_START 0xcbf29ce484222325ULL
+#define SESSION_CFG_MAX 148
 
 /* The sensor: its DSN and the size of its image. */
 #define SENSOR_DSN "usb"
@@ -47,6 +49,7 @@ typedef struct { pt_wndproc proc; uint32_t event; } pt_window;
 typedef struct {
 	int state;              /* 0 closed, 1 device open, 2 session open */
 	pt_window gui, wtx;
+	uint8_t session_cfg[4][SESSION_CFG_MAX];   /* versions 1 to 4 */
 } pt_conn;
 
 /* Opens a function on its connection: declares c and st, and returns st when h is not open. */
@@ -64,6 +67,9 @@ PtStatus pt_conn_get(intptr_t h, pt_conn **c);
 intptr_t pt_send(pt_window w, const void *lParam);
 uint8_t *pt_data(const void *bytes, uint32_t len);
 int pt_read_finger(void);
+PtStatus pt_wait_finger(pt_conn *c, int32_t timeout);
+uint64_t pt_digest(const uint8_t *p, uint32_t n, uint64_t h);
+uint32_t pt_db_free(void);
 
 PtStatus PTInitialize(void);
 PtStatus PTGrab(intptr_t h, uint8_t type, int32_t timeout, uint32_t wait, uint8_t **grabbed,

@@ -14,6 +14,7 @@
 #define DIGEST_LEN 8
 #define MAX_SLOTS 16
 #define MAX_FINGER_DATA 96
+#define DB_CAPACITY 60000
 #define PT_FULLBIR_INPUT 3
 #define PT_SLOT_INPUT 128
 #define PT_PURPOSE_AUDIT 6
@@ -46,7 +47,7 @@ static long now_ms(void)
 	return t.tv_sec * 1000 + t.tv_nsec / 1000000;
 }
 
-static uint64_t digest(const uint8_t *p, uint32_t n, uint64_t h)
+uint64_t pt_digest(const uint8_t *p, uint32_t n, uint64_t h)
 {
 	while (n--)
 		h = (h ^ *p++) * 0x100000001b3ULL;   /* FNV-1a */
@@ -136,7 +137,7 @@ static uint8_t *make_bir(uint8_t type, uint8_t purpose, const void *data, uint32
 
 static uint64_t image_digest(void)
 {
-	return digest(pt_last.pixels, pt_last.rows * IMAGE_WIDTH, 0xcbf29ce484222325ULL);
+	return pt_digest(pt_last.pixels, pt_last.rows * IMAGE_WIDTH, PT_DIGEST_START);
 }
 
 static uint8_t *make_template(uint8_t purpose)
@@ -157,7 +158,7 @@ static void sign(const void *result, uint32_t len, const uint8_t *sign_data, uin
 
 	if (!sign_data)
 		return;
-	d = digest(sign_data + 4, read32(sign_data), digest(result, len, 0xcbf29ce484222325ULL));
+	d = pt_digest(sign_data + 4, read32(sign_data), pt_digest(result, len, PT_DIGEST_START));
 	*signature = pt_data(&d, sizeof d);
 }
 
@@ -218,13 +219,29 @@ static void set_payload(pt_slot *s, const uint8_t *payload)
 		s->payload = memcpy(malloc(s->payload_len), payload + 4, s->payload_len);
 }
 
+/* The bytes that the finger database holds. */
+static uint32_t db_used(void)
+{
+	uint32_t n, used = 0;
+
+	for (n = 0; n < MAX_SLOTS; n++)
+		if (db[n].used)
+			used += read32(db[n].bir) + db[n].payload_len + db[n].data_len;
+	return used;
+}
+
+uint32_t pt_db_free(void)
+{
+	return DB_CAPACITY - db_used();
+}
+
 static PtStatus store(const uint8_t *bir, const uint8_t *payload, int32_t *slot)
 {
 	int32_t n;
 
 	for (n = 0; n < MAX_SLOTS && db[n].used; n++)
 		;
-	if (n == MAX_SLOTS)
+	if (n == MAX_SLOTS || read32(bir) + (payload ? read32(payload) : 0) > pt_db_free())
 		return PT_STATUS_NOT_ENOUGH_PERMANENT_MEMORY;
 	memset(&db[n], 0, sizeof db[n]);
 	db[n].used = 1;
@@ -497,7 +514,9 @@ PtStatus PTSetFingerPayload(intptr_t h, int32_t n, const uint8_t *payload)
 
 	OPEN_CONN(h);
 	st = slot_at(n, &s);
-	if (st == PT_STATUS_OK)
+	if (st == PT_STATUS_OK && payload && read32(payload) > pt_db_free() + s->payload_len)
+		st = PT_STATUS_NOT_ENOUGH_PERMANENT_MEMORY;
+	else if (st == PT_STATUS_OK)
 		set_payload(s, payload);
 	return st;
 }

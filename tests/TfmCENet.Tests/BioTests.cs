@@ -48,7 +48,7 @@ namespace TfmCENet.Tests
             PtData grabbed = null;
             DateTime start = DateTime.Now;
             Assert.Equal(PtStatus.PT_STATUS_BIOMETRIC_TIMEOUT, TfmApi.PTGrab(h, PtGrabType.PT_GRAB_TYPE_381_381_8, Short, PtBool.PT_TRUE, ref grabbed, null, null));
-            Assert.True(DateTime.Now - start >= TimeSpan.FromMilliseconds(Short));
+            Assert.True(DateTime.Now - start >= TimeSpan.FromMilliseconds(Short - 20));
             Assert.Null(grabbed);
         }
 

@@ -8,10 +8,10 @@ namespace TfmCENet.Tests
     {
         private readonly List<PtGuiMsg> messages = new List<PtGuiMsg>();
 
-        private PtStatus Grab()
+        private PtStatus Grab(int timeout)
         {
             PtData grabbed = null;
-            return TfmApi.PTGrab(h, PtGrabType.PT_GRAB_TYPE_381_381_8, Short, PtBool.PT_TRUE, ref grabbed, null, null);
+            return TfmApi.PTGrab(h, PtGrabType.PT_GRAB_TYPE_381_381_8, timeout, PtBool.PT_TRUE, ref grabbed, null, null);
         }
 
         [Fact]
@@ -29,12 +29,12 @@ namespace TfmCENet.Tests
                 response = (byte)TfmApi.PT_CONTINUE;
             }, TfmApi.WM_USER + 1));
 
-            Assert.Equal(PtStatus.PT_STATUS_OK, Grab());
+            Assert.Equal(PtStatus.PT_STATUS_OK, Grab(TfmApi.PT_BIO_DEFAULT_TIMEOUT));
             Assert.Equal(new[] { PtGuiMsg.PT_GUIMSG_PUT_FINGER, PtGuiMsg.PT_GUIMSG_GOOD_IMAGE, PtGuiMsg.PT_GUIMSG_REMOVE_FINGER }, messages.ToArray());
             Assert.Equal(image, sample.GetBytes());
 
             Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTSetGUICallbacks(h, null, 0));
-            Assert.Equal(PtStatus.PT_STATUS_OK, Grab());
+            Assert.Equal(PtStatus.PT_STATUS_OK, Grab(Short));
             Assert.Equal(3, messages.Count);
         }
 
@@ -50,10 +50,10 @@ namespace TfmCENet.Tests
             RemoveFinger();
             int waits = 0;
             TfmApi.PTSetWTXCallback(h, () => ++waits < 3 ? TfmApi.PT_CONTINUE : TfmApi.PT_CANCEL, 0);
-            Assert.Equal(PtStatus.PT_STATUS_BIO_OPERATION_CANCELED, Grab());
+            Assert.Equal(PtStatus.PT_STATUS_BIO_OPERATION_CANCELED, Grab(TfmApi.PT_BIO_DEFAULT_TIMEOUT));
             Assert.Equal(3, waits);
             TfmApi.PTSetWTXCallback(h, null, 0);
-            Assert.Equal(PtStatus.PT_STATUS_BIOMETRIC_TIMEOUT, Grab());
+            Assert.Equal(PtStatus.PT_STATUS_BIOMETRIC_TIMEOUT, Grab(Short));
             Assert.Equal(3, waits);
         }
 
