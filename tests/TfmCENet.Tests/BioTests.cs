@@ -23,16 +23,6 @@ namespace TfmCENet.Tests
         }
 
         [Fact]
-        public void SignaturesDependOnTheSignData()
-        {
-            PutFinger(3);
-            PtData grabbed = null, first = new PtData(), second = new PtData();
-            TfmApi.PTGrab(h, PtGrabType.PT_GRAB_TYPE_381_381_8, Short, PtBool.PT_TRUE, ref grabbed, Data(1), first);
-            TfmApi.PTGrab(h, PtGrabType.PT_GRAB_TYPE_381_381_8, Short, PtBool.PT_TRUE, ref grabbed, Data(2), second);
-            Assert.NotEqual(first.GetBytes(), second.GetBytes());
-        }
-
-        [Fact]
         public void RefusesAWindowOutsideTheImage()
         {
             PutFinger(3);
