@@ -4,6 +4,7 @@
 #define TFMCE_H
 
 #include <stdint.h>
+#include <string.h>
 
 typedef int32_t PtStatus;
 enum {
@@ -62,6 +63,14 @@ extern pt_image pt_last;
 /* A block handed to the caller comes from LocalAlloc, which PTFree releases. */
 void *LocalAlloc(unsigned flags, unsigned bytes);
 void *LocalFree(void *mem);
+
+/* A 32-bit value as the wrapper writes it, such as a PtData's length. */
+static inline uint32_t read32(const uint8_t *p)
+{
+	uint32_t v;
+	memcpy(&v, p, 4);
+	return v;
+}
 
 PtStatus pt_conn_get(intptr_t h, pt_conn **c);
 intptr_t pt_send(pt_window w, const void *lParam);

@@ -33,13 +33,6 @@ typedef struct {
 static pt_slot db[MAX_SLOTS];
 pt_image pt_last;
 
-static uint32_t read32(const uint8_t *p)
-{
-	uint32_t v;
-	memcpy(&v, p, 4);
-	return v;
-}
-
 static long now_ms(void)
 {
 	struct timespec t;

@@ -21,13 +21,6 @@ static blob app_data[AREAS], auth_keys[ACCOUNTS], access_rights[ACCOUNTS], otp_s
 static uint32_t led_mode, led1, led2, otp_sequence;
 static const uint16_t session_cfg_len[4] = { 48, 80, 96, SESSION_CFG_MAX };
 
-static uint32_t read32(const uint8_t *p)
-{
-	uint32_t v;
-	memcpy(&v, p, 4);
-	return v;
-}
-
 static void keep(blob *b, const uint8_t *data)
 {
 	free(b->bytes);
