@@ -29,7 +29,6 @@ enum {
 };
 
 #define PT_TRUE 1
-#define PT_FALSE 0
 #define PT_CANCEL 0
 #define PT_CONTINUE 1
 #define PT_BIO_DEFAULT_TIMEOUT (-1)
