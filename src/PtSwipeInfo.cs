@@ -18,7 +18,7 @@ namespace TfmCENet
 			public  ushort RecErrorStates;		// see PT_SWIPE_INFO_* constants
 			public  ushort QualityMessage;		// see PT_SWIPE_INFO_QUALITY_* constants
 			public  sbyte RecScore;				// -1..N, N is bir.Header.HeaderVersion == 2 ? 7 : 4 (N=max); 0..255, if N=255
-			public  sbyte QualityScore;			// 0..255
+			public  byte QualityScore;			// 0..255
 			public  sbyte InvertedSwipe;		// true / false
 			// reserved area
 			private byte reserved1;

@@ -102,7 +102,9 @@ PtStatus PTGetSwipeInfo(intptr_t h, uint8_t **swipe, uint8_t **skew, uint8_t **s
 	struct {
 		int16_t real_height, background, roi_pos, roi_length;
 		uint16_t errors, quality_message;
-		int8_t rec_score, quality_score, inverted;
+		int8_t rec_score;
+		uint8_t quality_score;
+		int8_t inverted;
 		uint8_t reserved[9];
 	} s = { 0 };
 	uint32_t first, count, r, k;
@@ -113,7 +115,7 @@ PtStatus PTGetSwipeInfo(intptr_t h, uint8_t **swipe, uint8_t **skew, uint8_t **s
 	s.background = pt_last.rows ? pt_last.pixels[0] : 0;
 	s.roi_pos = first;
 	s.roi_length = count;
-	s.quality_score = contrast() / 2;
+	s.quality_score = contrast();
 	*swipe = memcpy(LocalAlloc(0, sizeof s), &s, sizeof s);
 	*skew = pt_data(NULL, pt_last.rows);
 	*speed = pt_data(NULL, pt_last.rows);

@@ -36,7 +36,7 @@ namespace TfmCENet.Tests
             PtSwipeInfo swipe = null;
             PtData skew = null, speed = null;
             Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTGetSwipeInfo(h, ref swipe, ref skew, ref speed));
-            Assert.Equal(new[] { Height, 10, 10 }, new[] { (int)swipe.RealHeight, swipe.ROIPos, swipe.ROILength });
+            Assert.Equal(new[] { Height, 10, 10, 180 }, new[] { (int)swipe.RealHeight, swipe.ROIPos, swipe.ROILength, swipe.QualityScore });
             Assert.Equal(Height, skew.GetBytes().Length);
             Assert.Equal(new byte[] { 0, 0, 0 }, speed.GetBytes().Take(3));
             Assert.NotEqual(0, speed.GetBytes()[10]);
