@@ -29,7 +29,7 @@ namespace TfmCENet
 
         protected internal int AlignStructSize(int size)
         {
-            return (size + (structByteAlignment - size%structByteAlignment));
+            return (size + (structByteAlignment - size%structByteAlignment)%structByteAlignment);
         }
 
         /// <summary>

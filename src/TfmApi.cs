@@ -1214,8 +1214,8 @@ namespace TfmCENet
             PtStatus st = PTGetSessionCfgExDLL(hConnection, wCfgVersion, ref cfglength, ref sessionCfg);
             if (sessionCfg != IntPtr.Zero)
             {
-                // Only versions 1 to 4 have a managed type. Any other version throws
-                // ArgumentOutOfRangeException after the native call has already returned data.
+                // Only versions 1 to 4 have a managed type. Any other version frees the returned
+                // data and throws ArgumentOutOfRangeException.
                 switch (wCfgVersion)
                 {
                     case 1:
@@ -1231,6 +1231,7 @@ namespace TfmCENet
                         ppSessionCfg = new PtSessionCfgV4();
                         break;
                     default:
+                        PTFree(sessionCfg);
                         throw new ArgumentOutOfRangeException("wCfgVersion");
                 }
                 ppSessionCfg.UnBlit(sessionCfg);
