@@ -35,7 +35,7 @@ namespace TfmCENet
 
                 fctCallback(data.dwGuiState, ref response, (PtGuiMsg)data.dwMessage, data.byProgress, data.GetData());
 
-                m.Result = new IntPtr((int)response);
+                m.Result = new IntPtr(response);
                 
             }
             else

@@ -27,7 +27,7 @@ namespace TfmCENet
                 byte response = 0;
                 fctCallback(ref response);
 
-                m.Result = new IntPtr((int)response);
+                m.Result = new IntPtr(response);
                 
                 
             }

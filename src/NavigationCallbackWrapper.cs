@@ -35,7 +35,7 @@ namespace TfmCENet
 
                 fctCallback(navData, ref response);
 
-                m.Result = new IntPtr((int)response);
+                m.Result = new IntPtr(response);
                 
             }
             else

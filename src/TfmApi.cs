@@ -1374,8 +1374,7 @@ namespace TfmCENet
         /// </summary>
         internal static IntPtr StringToPtr(string str)
         {
-            IntPtr ptr = IntPtr.Zero;
-            ptr = LocalAlloc(LMEM_ZEROINIT, (uint)(str.Length + 1));
+            IntPtr ptr = LocalAlloc(LMEM_ZEROINIT, (uint)(str.Length + 1));
             Encoding enc = Encoding.GetEncoding(1252);
             byte[] arr = enc.GetBytes(str);
             // Only arr.Length bytes are copied, so the trailing zero from LMEM_ZEROINIT is never
