@@ -43,7 +43,7 @@ void PTFree(void *mem)
 
 uint8_t *pt_data(const void *bytes, uint32_t len)
 {
-	uint8_t *d = LocalAlloc(0x40, 4 + len);
+	uint8_t *d = LocalAlloc(LMEM_ZEROINIT, 4 + len);
 	memcpy(d, &len, 4);
 	if (bytes)
 		memcpy(d + 4, bytes, len);
@@ -69,7 +69,7 @@ PtStatus PTEnumerateDevices(const char *enumDsn, uint8_t **list)
 	if (!initialized)
 		return PT_STATUS_API_NOT_INIT;
 	n = strcmp(enumDsn, SENSOR_DSN) == 0;
-	*list = LocalAlloc(0x40, 4 + n * 516);
+	*list = LocalAlloc(LMEM_ZEROINIT, 4 + n * 516);
 	memcpy(*list, &n, 4);
 	if (n) {
 		put_utf16(*list + 4, "Stand-in fingerprint sensor");

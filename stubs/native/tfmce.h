@@ -60,6 +60,7 @@ typedef struct { uint8_t *pixels; uint32_t rows; } pt_image;
 extern pt_image pt_last;
 
 /* A block handed to the caller comes from LocalAlloc, which PTFree releases. */
+#define LMEM_ZEROINIT 0x40
 void *LocalAlloc(unsigned flags, unsigned bytes);
 void *LocalFree(void *mem);
 

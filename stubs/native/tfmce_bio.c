@@ -116,7 +116,7 @@ PtStatus pt_take_image(pt_conn *c, int32_t timeout)
 static uint8_t *make_bir(uint8_t type, uint8_t purpose, const void *data, uint32_t len, const void *more, uint32_t more_len)
 {
 	uint32_t total = HEADER_LEN + len + more_len;
-	uint8_t *bir = LocalAlloc(0x40, total);
+	uint8_t *bir = LocalAlloc(LMEM_ZEROINIT, total);
 
 	memcpy(bir, &total, 4);
 	bir[4] = 1;               /* HeaderVersion */
@@ -475,7 +475,7 @@ PtStatus PTListAllFingers(intptr_t h, uint8_t **list)
 	OPEN_CONN(h);
 	for (n = 0; n < MAX_SLOTS; n++)
 		count += db[n].used;
-	*list = LocalAlloc(0x40, 4 + count * (8 + MAX_FINGER_DATA));
+	*list = LocalAlloc(LMEM_ZEROINIT, 4 + count * (8 + MAX_FINGER_DATA));
 	memcpy(*list, &count, 4);
 	item = *list + 4;
 	for (n = 0; n < MAX_SLOTS; n++) {

@@ -56,7 +56,7 @@ PtStatus PTExtendedInfo(intptr_t h, uint8_t **info)
 
 	OPEN_CONN(h);
 	gethostname(name, sizeof name - 1);
-	*info = LocalAlloc(0x40, version);
+	*info = LocalAlloc(LMEM_ZEROINIT, version);
 	memcpy(*info, &version, 4);
 	memcpy(*info + 4, guid, 16);
 	memcpy(*info + 20, &id, 4);
@@ -140,7 +140,7 @@ PtStatus PTGetAntispoofingInfo(intptr_t h, uint8_t **info)
 
 	OPEN_CONN(h);
 	score = contrast();
-	*info = LocalAlloc(0x40, 16);
+	*info = LocalAlloc(LMEM_ZEROINIT, 16);
 	(*info)[0] = score >= 32;   /* RealFinger */
 	(*info)[4] = score;         /* AntispoofingScore */
 	return st;
