@@ -73,7 +73,7 @@ namespace TfmCENet.Tests
             PutFinger(3);
             Enroll(Data(1, 2, 3));
             Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTGetAvailableMemory(h, PtMemType.PT_MEMTYPE_EXTERNAL, ref after));
-            Assert.Equal(before - after, (uint)Capture(PtPurpose.PT_PURPOSE_ENROLL).Header.Length + 3);
+            Assert.Equal(before - after, Capture(PtPurpose.PT_PURPOSE_ENROLL).Header.Length + 3);
             TfmApi.PTGetAvailableMemory(h, PtMemType.PT_MEMTYPE_INTERNAL, ref internalMemory);
             Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTGetAvailableMemory(h, PtMemType.PT_MEMTYPE_ALL, ref all));
             Assert.Equal(internalMemory + after, all);
