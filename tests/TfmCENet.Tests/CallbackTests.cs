@@ -34,7 +34,7 @@ namespace TfmCENet.Tests
             Assert.Equal(image, sample.GetBytes());
 
             Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTSetGUICallbacks(h, null, 0));
-            Assert.Equal(PtStatus.PT_STATUS_OK, Grab(Short));
+            Assert.Equal(PtStatus.PT_STATUS_OK, Grab(ShortTimeout));
             Assert.Equal(3, messages.Count);
         }
 
@@ -53,13 +53,13 @@ namespace TfmCENet.Tests
             Assert.Equal(PtStatus.PT_STATUS_BIO_OPERATION_CANCELED, Grab(TfmApi.PT_BIO_DEFAULT_TIMEOUT));
             Assert.Equal(3, waits);
             TfmApi.PTSetWTXCallback(h, null, 0);
-            Assert.Equal(PtStatus.PT_STATUS_BIOMETRIC_TIMEOUT, Grab(Short));
+            Assert.Equal(PtStatus.PT_STATUS_BIOMETRIC_TIMEOUT, Grab(ShortTimeout));
             Assert.Equal(3, waits);
         }
 
         private PtStatus Capture()
         {
-            return TfmApi.PTCapture(h, PtPurpose.PT_PURPOSE_VERIFY, null, Short, null, null, null);
+            return TfmApi.PTCapture(h, PtPurpose.PT_PURPOSE_VERIFY, null, ShortTimeout, null, null, null);
         }
 
         [Fact]
@@ -138,7 +138,7 @@ namespace TfmCENet.Tests
             PtWakeUpCause cause = PtWakeUpCause.PT_WAKEUP_CAUSE_HOST;
             PtGuiMsg message = PtGuiMsg.PT_GUIMSG_NO_FINGER;
             PtData grabbed = null;
-            Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTSleepThenGrab(h, putFinger, TfmApi.WM_USER + 2, PtGrabType.PT_GRAB_TYPE_381_381_8, Short, PtBool.PT_FALSE,
+            Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTSleepThenGrab(h, putFinger, TfmApi.WM_USER + 2, PtGrabType.PT_GRAB_TYPE_381_381_8, ShortTimeout, PtBool.PT_FALSE,
                 ref cause, ref message, ref grabbed, null, null));
             Assert.Equal(PtWakeUpCause.PT_WAKEUP_CAUSE_FINGER, cause);
             Assert.Equal(PtGuiMsg.PT_GUIMSG_GOOD_IMAGE, message);
@@ -147,7 +147,7 @@ namespace TfmCENet.Tests
             RemoveFinger();
             PtBir template = new PtBir();
             message = PtGuiMsg.PT_GUIMSG_NO_FINGER;
-            Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTSleepThenCapture(h, putFinger, 0, PtPurpose.PT_PURPOSE_IDENTIFY, Short,
+            Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTSleepThenCapture(h, putFinger, 0, PtPurpose.PT_PURPOSE_IDENTIFY, ShortTimeout,
                 ref cause, ref message, template, null, null, null));
             Assert.Equal(PtGuiMsg.PT_GUIMSG_GOOD_IMAGE, message);
             Assert.Equal((byte)PtPurpose.PT_PURPOSE_IDENTIFY, template.Header.Purpose);

@@ -31,7 +31,7 @@ namespace TfmCENet.Tests
             for (int i = 10 * Width; i < 20 * Width; i++)
                 image[i] = (byte)(i % 7 * 30);
             PutFinger(image, "tfm-finger-band");
-            Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTDetectFingerEx(h, Short, (uint)PtDetect.PT_DETECT_ACCEPTABLE));
+            Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTDetectFingerEx(h, ShortTimeout, (uint)PtDetect.PT_DETECT_ACCEPTABLE));
 
             PtSwipeInfo swipe = null;
             PtData skew = null, speed = null;
@@ -49,7 +49,7 @@ namespace TfmCENet.Tests
             Assert.Equal(180u * 100 / 255, quality);
 
             PutFinger(Enumerable.Repeat((byte)128, Width * Height).ToArray(), "tfm-finger-flat");
-            TfmApi.PTDetectFingerEx(h, Short, 0);
+            TfmApi.PTDetectFingerEx(h, ShortTimeout, 0);
             TfmApi.PTGetAntispoofingInfo(h, ref spoof);
             Assert.Equal(0u, spoof.RealFinger);
         }
@@ -57,9 +57,9 @@ namespace TfmCENet.Tests
         [Fact]
         public void DetectsAFingerWithinTheTimeout()
         {
-            Assert.Equal(PtStatus.PT_STATUS_TIMEOUT, TfmApi.PTDetectFingerEx(h, Short, 0));
+            Assert.Equal(PtStatus.PT_STATUS_TIMEOUT, TfmApi.PTDetectFingerEx(h, ShortTimeout, 0));
             PutFinger(3);
-            Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTDetectFingerEx(h, Short, 0));
+            Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTDetectFingerEx(h, ShortTimeout, 0));
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace TfmCENet.Tests
     {
         protected const int Width = 192;
         protected const int Height = 256;
-        protected const int Short = 100;
+        protected const int ShortTimeout = 100;
         protected IntPtr h;
 
         protected SensorTest()
@@ -72,14 +72,14 @@ namespace TfmCENet.Tests
         protected PtBir Capture(PtPurpose purpose)
         {
             PtBir template = new PtBir();
-            Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTCapture(h, purpose, template, Short, null, null, null));
+            Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTCapture(h, purpose, template, ShortTimeout, null, null, null));
             return template;
         }
 
         protected int Enroll(PtData payload)
         {
             int slot = -1;
-            Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTEnroll(h, PtPurpose.PT_PURPOSE_ENROLL, null, null, ref slot, payload, Short, null, null, null));
+            Assert.Equal(PtStatus.PT_STATUS_OK, TfmApi.PTEnroll(h, PtPurpose.PT_PURPOSE_ENROLL, null, null, ref slot, payload, ShortTimeout, null, null, null));
             return slot;
         }
     }
